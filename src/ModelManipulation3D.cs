@@ -49,10 +49,8 @@ public class ModelManipulation3D : MonoBehaviour {
                 {
                     // we are applying the force in order of up on the whole model, and right on the whole model
                     // this keeps the rotations inline with our phone's screen
-                    model.transform.RotateAround(modelCenter.position, Camera.current.transform.up, -myTouch.deltaPosition.x * speedRatio);
-                    // Uses Camera.current, which can be null outside of rendering callbacks,
-                    // unlike Camera.main.
-                    model.transform.RotateAround(modelCenter.position, Camera.current.transform.right, myTouch.deltaPosition.y * speedRatio);
+                    model.transform.RotateAround(modelCenter.position, Camera.main.transform.up, -myTouch.deltaPosition.x * speedRatio);
+                    model.transform.RotateAround(modelCenter.position, Camera.main.transform.right, myTouch.deltaPosition.y * speedRatio);
                 }
                 else
                 {
