@@ -33,7 +33,7 @@ namespace UnityEngine
         // during this frame.
         static void Run(string message)
         {
-            foreach (Behaviour behaviour in Active<Behaviour>().ToList())
+            foreach (Behaviour behaviour in Active<Behaviour>())
             {
                 if (!behaviour.isActiveAndEnabled || !scene.Contains(behaviour.gameObject))
                     continue;
