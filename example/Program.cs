@@ -25,18 +25,15 @@ Host.SetGlobal("IsAR", false);
 
 Console.WriteLine("== Show all");
 model.showAll.enabled = true;
-Console.WriteLine($"on: {model.ship.GetComponentsInChildren<Renderer>().Count(r => r.material == model.highlight)} pieces highlighted");
+Console.WriteLine($"on: {model.PiecesWearing(model.highlight)} pieces highlighted");
 model.showAll.enabled = false;
 Console.WriteLine($"off: highlighted again only: {model.Wearing(model.highlight)}");
 
 Console.WriteLine("== Scavenger hunt");
-model.touch.enabled = false;
-Host.SetGlobal("SubtitleOn", true);
-model.hunt.enabled = true;
+model.StartHunt();
 model.huntList.SetActive(true);
 Console.WriteLine($"hunt list: {model.RowTexts(model.listRows)}");
 model.huntList.SetActive(false);
-Host.Frames(1);
 List<string> order = new List<string>(model.hunt.partList);
 Transform firstRow = model.huntRows.GetChild(0), secondRow = model.huntRows.GetChild(1);
 Console.WriteLine($"rows: {model.RowTexts(model.huntRows)}");
@@ -51,9 +48,9 @@ model.Tap(order[0]);
 Console.WriteLine($"found {order[1]}, then {order[0]} again: it still wears {model.Part(order[0]).GetComponentInChildren<Renderer>().material.name}");
 foreach (string key in order.Skip(2))
     model.Tap(key);
-Console.WriteLine($"all found: \"{model.subtitle.text}\", parts in green: {model.ship.GetComponentsInChildren<Renderer>().Count(r => r.material == model.correct)} pieces");
+Console.WriteLine($"all found: \"{model.subtitle.text}\", parts in green: {model.PiecesWearing(model.correct)} pieces");
 model.hunt.enabled = false;
-Console.WriteLine($"hunt off: {model.ship.GetComponentsInChildren<Renderer>().Count(r => r.material == model.steel)} pieces in steel, {model.huntRows.childCount} rows");
+Console.WriteLine($"hunt off: {model.PiecesWearing(model.steel)} pieces in steel, {model.huntRows.childCount} rows");
 model.touch.enabled = true;
 
 Console.WriteLine("== Title tabs and panel");

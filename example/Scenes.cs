@@ -228,6 +228,17 @@ public class ModelScene
     public string Wearing(Material material) => string.Join(" ", ship.GetComponentsInChildren<Renderer>()
         .Where(r => r.material == material).Select(r => r.transform.parent.name).Distinct());
 
+    public int PiecesWearing(Material material) => ship.GetComponentsInChildren<Renderer>().Count(r => r.material == material);
+
+    /// <summary>The hunt played as the scene's FSMs start it: part taps off, the target named.</summary>
+    public void StartHunt()
+    {
+        touch.enabled = false;
+        Host.SetGlobal("SubtitleOn", true);
+        hunt.enabled = true;
+        Host.Frames(1);
+    }
+
     public string RowTexts(Transform rows) => string.Join(", ", rows.Cast<Transform>().Select(r => r.GetComponentInChildren<Text>().text));
 }
 

@@ -13,7 +13,6 @@ public class ModelSceneTests
     readonly ModelScene model = new ModelScene();
 
     Material MaterialOf(string key) => model.Part(key).GetComponentInChildren<Renderer>().material;
-    int Wearing(Material material) => model.ship.GetComponentsInChildren<Renderer>().Count(r => r.material == material);
 
     [Fact]
     public void TapShowsThePartsNameAndDefinitionAndHighlightsIt()
@@ -34,7 +33,7 @@ public class ModelSceneTests
         model.Tap("BULWARK");
         model.Tap("GIRDER");
         Assert.Equal("GIRDER", model.Wearing(model.highlight));
-        Assert.Equal(18, Wearing(model.steel));
+        Assert.Equal(18, model.PiecesWearing(model.steel));
     }
 
     [Fact]
@@ -90,26 +89,18 @@ public class ModelSceneTests
     {
         model.Tap("KEEL");
         model.showAll.enabled = true;
-        Assert.Equal(19, Wearing(model.highlight));
+        Assert.Equal(19, model.PiecesWearing(model.highlight));
         model.showAll.enabled = false;
         Assert.Equal("KEEL", model.Wearing(model.highlight));
-        Assert.Equal(18, Wearing(model.steel));
+        Assert.Equal(18, model.PiecesWearing(model.steel));
     }
 
     Text Row(int index) => model.huntRows.GetChild(index).GetComponentInChildren<Text>();
 
-    void StartHunt()
-    {
-        model.touch.enabled = false;
-        Host.SetGlobal("SubtitleOn", true);
-        model.hunt.enabled = true;
-        Host.Frames(1);
-    }
-
     [Fact]
     public void HuntListsTheShuffledPartsAndAFindMovesToTheNext()
     {
-        StartHunt();
+        model.StartHunt();
         string[] order = model.hunt.partList.ToArray();
         Assert.Equal(Descriptions.partList.Keys.OrderBy(k => k), order.OrderBy(k => k));
         Assert.Equal(order.Select(k => Descriptions.partList[k].formattedName), model.huntRows.Cast<Transform>().Select(r => r.GetComponentInChildren<Text>().text));
@@ -126,7 +117,7 @@ public class ModelSceneTests
     [Fact]
     public void HuntWrongPicksFoundPartsCompletionAndSwitchingOff()
     {
-        StartHunt();
+        model.StartHunt();
         string[] order = model.hunt.partList.ToArray();
         model.Tap(order[1]);
         model.Tap(order[1]);
@@ -142,18 +133,18 @@ public class ModelSceneTests
         foreach (string key in order.Skip(1))
             model.Tap(key);
         Assert.Equal("COMPLETE!", model.subtitle.text);
-        Assert.Equal(18, Wearing(model.correct));
+        Assert.Equal(18, model.PiecesWearing(model.correct));
         Assert.Equal(model.steel, MaterialOf("B"));
 
         model.hunt.enabled = false;
-        Assert.Equal(19, Wearing(model.steel));
+        Assert.Equal(19, model.PiecesWearing(model.steel));
         Assert.Equal(0, model.huntRows.childCount);
     }
 
     [Fact]
     public void HuntListShowsOneRowAPartPlacedByRow()
     {
-        StartHunt();
+        model.StartHunt();
         model.huntList.SetActive(true);
         Assert.Equal(string.Join(", ", model.hunt.fullScrambledList), model.RowTexts(model.listRows));
         RectTransform second = (RectTransform)model.listRows.GetChild(1);
