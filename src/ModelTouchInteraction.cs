@@ -154,5 +154,6 @@ public class ModelTouchInteraction : MonoBehaviour {
     private void OnDisable()
     {
         RevertColors(previousPart);
+        previousPart = null;
     }
 }

@@ -250,6 +250,7 @@ public class ScavengerHuntTouch : MonoBehaviour {
     private void OnDisable()
     {
         RevertAllMaterials();
+        previousPart = null;
         foreach (Transform child in listParent.transform)
         {
             Destroy(child.gameObject);

@@ -34,6 +34,11 @@ public class ModelSceneTests
         model.Tap("GIRDER");
         Assert.Equal("GIRDER", model.Wearing(model.highlight));
         Assert.Equal(18, model.PiecesWearing(model.steel));
+
+        model.touch.enabled = false;
+        model.touch.enabled = true;
+        model.Tap("GIRDER");
+        Assert.Equal("GIRDER", model.Wearing(model.highlight));
     }
 
     [Fact]
@@ -112,6 +117,11 @@ public class ModelSceneTests
         Assert.Equal(Color.green, Row(0).color);
         Assert.Equal(Color.white, Row(1).color);
         Assert.Equal(Descriptions.partList[order[1]].formattedName, model.subtitle.text);
+
+        model.hunt.enabled = false;
+        model.hunt.enabled = true;
+        model.Tap(model.hunt.partList[0]);
+        Assert.Equal(Color.green, Row(0).color);
     }
 
     [Fact]
