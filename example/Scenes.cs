@@ -228,6 +228,10 @@ public class ModelScene
     public string Wearing(Material material) => string.Join(" ", ship.GetComponentsInChildren<Renderer>()
         .Where(r => r.material == material).Select(r => r.transform.parent.name).Distinct());
 
+    public Material MaterialOf(string key) => Part(key).GetComponentInChildren<Renderer>().material;
+
+    public Text HuntRow(int index) => huntRows.GetChild(index).GetComponentInChildren<Text>();
+
     public int PiecesWearing(Material material) => ship.GetComponentsInChildren<Renderer>().Count(r => r.material == material);
 
     /// <summary>The hunt played as the scene's FSMs start it: part taps off, the target named.</summary>

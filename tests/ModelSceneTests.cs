@@ -12,8 +12,6 @@ public class ModelSceneTests
 {
     readonly ModelScene model = new ModelScene();
 
-    Material MaterialOf(string key) => model.Part(key).GetComponentInChildren<Renderer>().material;
-
     [Fact]
     public void TapShowsThePartsNameAndDefinitionAndHighlightsIt()
     {
@@ -100,28 +98,26 @@ public class ModelSceneTests
         Assert.Equal(18, model.PiecesWearing(model.steel));
     }
 
-    Text Row(int index) => model.huntRows.GetChild(index).GetComponentInChildren<Text>();
-
     [Fact]
     public void HuntListsTheShuffledPartsAndAFindMovesToTheNext()
     {
         model.StartHunt();
         string[] order = model.hunt.partList.ToArray();
         Assert.Equal(Descriptions.partList.Keys.OrderBy(k => k), order.OrderBy(k => k));
-        Assert.Equal(order.Select(k => Descriptions.partList[k].formattedName), model.huntRows.Cast<Transform>().Select(r => r.GetComponentInChildren<Text>().text));
-        Assert.Equal(Color.white, Row(0).color);
+        Assert.Equal(string.Join(", ", order.Select(k => Descriptions.partList[k].formattedName)), model.RowTexts(model.huntRows));
+        Assert.Equal(Color.white, model.HuntRow(0).color);
         Assert.Equal(Descriptions.partList[order[0]].formattedName, model.subtitle.text);
 
         model.Tap(order[0]);
-        Assert.Equal(model.correct, MaterialOf(order[0]));
-        Assert.Equal(Color.green, Row(0).color);
-        Assert.Equal(Color.white, Row(1).color);
+        Assert.Equal(model.correct, model.MaterialOf(order[0]));
+        Assert.Equal(Color.green, model.HuntRow(0).color);
+        Assert.Equal(Color.white, model.HuntRow(1).color);
         Assert.Equal(Descriptions.partList[order[1]].formattedName, model.subtitle.text);
 
         model.hunt.enabled = false;
         model.hunt.enabled = true;
         model.Tap(model.hunt.partList[0]);
-        Assert.Equal(Color.green, Row(0).color);
+        Assert.Equal(Color.green, model.HuntRow(0).color);
     }
 
     [Fact]
@@ -131,20 +127,20 @@ public class ModelSceneTests
         string[] order = model.hunt.partList.ToArray();
         model.Tap(order[1]);
         model.Tap(order[1]);
-        Assert.Equal(model.incorrect, MaterialOf(order[1]));
+        Assert.Equal(model.incorrect, model.MaterialOf(order[1]));
         model.Tap(order[0]);
-        Assert.Equal(model.steel, MaterialOf(order[1]));
+        Assert.Equal(model.steel, model.MaterialOf(order[1]));
         model.Tap(order[2]);
         model.Tap(order[0]);
-        Assert.Equal(model.correct, MaterialOf(order[0]));
-        Assert.Equal(model.steel, MaterialOf(order[2]));
+        Assert.Equal(model.correct, model.MaterialOf(order[0]));
+        Assert.Equal(model.steel, model.MaterialOf(order[2]));
 
         model.Tap("B");
         foreach (string key in order.Skip(1))
             model.Tap(key);
         Assert.Equal("COMPLETE!", model.subtitle.text);
         Assert.Equal(18, model.PiecesWearing(model.correct));
-        Assert.Equal(model.steel, MaterialOf("B"));
+        Assert.Equal(model.steel, model.MaterialOf("B"));
 
         model.hunt.enabled = false;
         Assert.Equal(19, model.PiecesWearing(model.steel));
