@@ -20,8 +20,8 @@ public class ChildScaler : MonoBehaviour
         // Button width is 24% of testScreenSize, padding is paddingMultiplier% of it; e.g. 1000
         // and 2 give a width of 240 - 20 = 220.
         float buttonWidth = width / 100 * 24;
-        float punch = width / 100 * paddingMultiplier;
+        float padding = width / 100 * paddingMultiplier;
         RectTransform rect = contentChild.GetComponent<RectTransform>();
-        rect.sizeDelta = new Vector2(buttonWidth-punch, rect.sizeDelta.y);
+        rect.sizeDelta = new Vector2(buttonWidth-padding, rect.sizeDelta.y);
     }
 }
