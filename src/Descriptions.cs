@@ -48,10 +48,9 @@ public class Descriptions : MonoBehaviour {
             // Each key must exist as a global string variable; the definition text is taken from
             // there, not from this file.
             string tempDef = FsmVariables.GlobalVariables.GetFsmString(pair.Key).Value;
-            DefinitionAndFormattedName temp = new DefinitionAndFormattedName(tempDef, pair.Value);
-            // Add throws on a duplicate key, so if Start runs a second time it fails once the map
-            // is re-created and the keys repeat.
-            partList.Add(pair.Key, temp);
+            // Add throws on a duplicate key; partList is made anew at the top of Start, so a second
+            // Start adds each key once again.
+            partList.Add(pair.Key, new DefinitionAndFormattedName(tempDef, pair.Value));
 
         }
     }

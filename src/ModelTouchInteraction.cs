@@ -143,8 +143,7 @@ public class ModelTouchInteraction : MonoBehaviour {
         }
         else
         {
-            Descriptions.DefinitionAndFormattedName tempHolder = new Descriptions.DefinitionAndFormattedName("Strakes are welded rows of plating that make up the hull. Strakes are labelled alphabetically, starting with the strake directly adjacent to the centerline.", "Strakes");
-            return tempHolder;
+            return new Descriptions.DefinitionAndFormattedName("Strakes are welded rows of plating that make up the hull. Strakes are labelled alphabetically, starting with the strake directly adjacent to the centerline.", "Strakes");
         }
     }
 
