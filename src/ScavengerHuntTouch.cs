@@ -5,11 +5,11 @@ using UnityEngine.EventSystems;
 using HutongGames.PlayMaker;
 
 //this is almost a copy of the ModelTouchInteractionScript
+/// <summary>
+/// Each tapped part is matched against the current target from a shuffled list; hits turn
+/// green, misses turn red.
+/// </summary>
 public class ScavengerHuntTouch : MonoBehaviour {
-    /// <summary>
-    /// Each tapped part is matched against the current target from a shuffled list; hits turn
-    /// green, misses turn red.
-    /// </summary>
     public Text debugText;
     public Canvas canvas;
     public Material correctMaterial;
