@@ -52,8 +52,8 @@ public class TutorialFSM : MonoBehaviour
                     info.text = "Welcome to the AR on Mobile tutorial. This short tutorial will familiarize you with key concepts and best practices while using AR on a mobile device. Tap the screen to continue.";
                     firstFrame = false;
                 }
-                // A tap is consumed only on the frame after the state's setup has run, so each
-                // state shows its text before it can be left.
+                // A tap is taken only after the state's setup has run, in the same frame at the
+                // earliest, so each state sets its text before it can be left.
                 if (nextState)
                 {
                     state = State.Data;
